@@ -1,10 +1,10 @@
 namespace Omron.Drives.Db
 {
 	/// <summary>
-	/// Database kinds supported: Access desktop files and SQL Server.
+	/// Database kinds supported: Access desktop files, SQL Server and SQLite; Undefined names none.
 	/// </summary>
 	public enum DataProviderType
 	{
-		Access, SQLServer
+		Access, SQLServer, Sqlite, Undefined
 	}
 }

@@ -26,7 +26,17 @@ namespace Omron.Drives.Db {
 		private string fileName;
 		private DbConnection msgConn;
 		private bool isOpen;
-		public abstract DbParameter CreateParameter(string name, object value);
+		/// <summary>
+		/// Creates a parameter through a command of the open connection, with the name and value set.
+		/// </summary>
+		public virtual DbParameter CreateParameter(string name, object value)
+		{
+			DbParameter parameter = this.conn.CreateCommand().CreateParameter();
+			parameter.ParameterName = name;
+			parameter.Value = value;
+			return parameter;
+		}
+
 		public abstract DbParameter CreatePattern(string name, string value);
 
         #region table "Options"

@@ -572,7 +572,7 @@ namespace Omron.Drives.Db
 
             sSQL.AppendLine(" ([Connections].[CodeID] = @ConnectionCodeID ) AND ");
             sSQL.AppendLine(" ([FunctionGroups].[DeviceMode] = @DeviceMode) AND ");
-            sSQL.AppendLine(" ([DeviceFirmwares].[FirmwareNumber] BETWEEN @FirmwareBase AND @Firmwaretop) AND ");
+            sSQL.AppendLine(" ([DeviceFirmwares].[FirmwareNumber] BETWEEN @FirmwareBase AND @FirmwareTop) AND ");
             sSQL.AppendLine(" ([OptionBoardVariations].[FirmwareNumber] <= @OptionBoardFirmware )) ");
 
             sSQL.AppendLine("ORDER BY [DeviceFirmwares].[FirmwareNumber] DESC, [OptionBoardVariations].[FirmwareNumber] DESC, [TypeOption] COLLATE NOCASE ASC, [DeviceModels].[DeviceModelID] DESC, [DeviceGroups].[DeviceGroupID] DESC ");
@@ -2379,6 +2379,9 @@ namespace Omron.Drives.Db
 			{
 				conn = new SQLiteConnection(connectionString);
 				conn.Open();
+				// SQLite reads the file at its first statement, not at Open, so one runs here to
+				// find a file that is no database keyed with this password.
+				new SQLiteCommand("SELECT COUNT(*) FROM sqlite_master", (SQLiteConnection)conn).ExecuteScalar();
 			}
 			catch (System.Exception e)
 			{

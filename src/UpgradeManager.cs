@@ -165,7 +165,7 @@ namespace Omron.Drives.Db
             {
                 // A failed rollback's code is returned instead of the original error.
                 long result = this.dataProviderStrategy.Rollback();
-                if (result != (long)UpgradeResult.Success)
+                if (result != (long)UpgradeResult.Successful)
                 {
                     return result;
                 }
@@ -184,7 +184,7 @@ namespace Omron.Drives.Db
             }
                 
         
-            return (long)UpgradeResult.Success;
+            return (long)UpgradeResult.Successful;
         }
 
 

@@ -1,0 +1,53 @@
+using System;
+using System.Data.Common;
+using System.IO;
+using Xunit;
+
+namespace Omron.Drives.Db.Tests
+{
+    public class ProviderTests
+    {
+        [Fact]
+        public void DefaultProviderOpensAKeyedDatabaseAndCloses()
+        {
+            using (var db = new TestDatabase())
+            {
+                db.Insert("VersionControl", 3, 7);
+                IDataProvider provider = ProviderFactory.Instance.Create(ProviderFactory.DefaultProviderType);
+
+                provider.Open(db.Path);
+                Assert.True(provider.IsOpen);
+                using (DbDataReader reader = provider.GetVersionControl())
+                {
+                    Assert.True(reader.Read());
+                    Assert.Equal(3, reader.GetInt32(reader.GetOrdinal("DesignVersion")));
+                    Assert.Equal(7, reader.GetInt32(reader.GetOrdinal("DatabaseVersion")));
+                }
+
+                provider.Close();
+                Assert.False(provider.IsOpen);
+
+                provider.OpenToUpdate(db.Path);
+                Assert.True(provider.IsOpen);
+                provider.ForcedClose();
+                Assert.False(provider.IsOpen);
+            }
+        }
+
+        [Fact]
+        public void OpenRefusesAnEmptyPathAMissingFileAndAFileThatIsNoKeyedDatabase()
+        {
+            using (var db = new TestDatabase())
+            {
+                IDataProvider provider = ProviderFactory.Instance.Create(ProviderFactory.DefaultProviderType);
+                string notADatabase = Path.Combine(db.Folder, "Notes.cxd");
+                File.WriteAllText(notADatabase, "not a drive database, only some text to fill a page of a file");
+
+                Assert.Throws<ArgumentNullException>(() => provider.Open(string.Empty));
+                Assert.Throws<FileNotFoundException>(() => provider.Open(Path.Combine(db.Folder, "Missing.cxd")));
+                Assert.Throws<UpgradeException>(() => provider.Open(notADatabase));
+                Assert.False(provider.IsOpen);
+            }
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+
+namespace Omron.Drives.Db.Tests
+{
+    /// <summary>
+    /// A drive database made from src/Database/Drive.sql in a folder of its own, keyed as the
+    /// SQLite provider opens it. The folder goes with Dispose.
+    /// </summary>
+    internal sealed class TestDatabase : IDisposable
+    {
+        public const string ConnectionFormat = "Data Source={0};Password=DATABASE_PASSWORD";
+
+        public TestDatabase(string schema = null)
+        {
+            this.Folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "drivedb-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(this.Folder);
+            this.Path = System.IO.Path.Combine(this.Folder, "Drive.cxd");
+            this.Execute(schema ?? File.ReadAllText("Drive.sql"));
+        }
+
+        public string Folder { get; private set; }
+
+        public string Path { get; private set; }
+
+        /// <summary>
+        /// Inserts one row, its values given in the table's column order.
+        /// </summary>
+        public void Insert(string table, params object[] values)
+        {
+            string names = string.Join(", ", values.Select((v, i) => "@p" + i));
+            this.Execute("INSERT INTO [" + table + "] VALUES (" + names + ")", values);
+        }
+
+        public void Execute(string sql, params object[] values)
+        {
+            using (var connection = new SQLiteConnection(string.Format(ConnectionFormat, this.Path)))
+            {
+                connection.Open();
+                using (SQLiteCommand command = connection.CreateCommand())
+                {
+                    command.CommandText = sql;
+                    for (int i = 0; i < values.Length; i++)
+                    {
+                        command.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
+                    }
+
+                    command.ExecuteNonQuery();
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            SQLiteConnection.ClearAllPools();
+            Directory.Delete(this.Folder, true);
+        }
+    }
+}
