@@ -49,5 +49,38 @@ namespace Omron.Drives.Db.Tests
                 Assert.False(provider.IsOpen);
             }
         }
+
+        [Fact]
+        public void FreeSqlRunsOnAnOpenProviderAndNotOnAClosedOne()
+        {
+            using (var db = new TestDatabase())
+            {
+                var provider = (DatabaseDataProvider)ProviderFactory.Instance.Create(ProviderFactory.DefaultProviderType);
+                provider.OpenToUpdate(db.Path);
+
+                provider.ExecuteNonQuery("INSERT INTO [Zones] VALUES (@ZoneID, @Name, @NameID, @Hidden)", new[]
+                {
+                    provider.CreateParameter("@ZoneID", 4), provider.CreateParameter("@Name", "Drive"),
+                    provider.CreateParameter("@NameID", 40), provider.CreateParameter("@Hidden", 0)
+                });
+                using (DbDataReader reader = provider.ExecuteQuery("SELECT [Name] FROM [Zones] WHERE [ZoneID] = @ZoneID", new[] { provider.CreateParameter("@ZoneID", 4) }))
+                {
+                    Assert.True(reader.Read());
+                    Assert.Equal("Drive", reader.GetString(0));
+                }
+
+                provider.Close();
+                Assert.Throws<InvalidOperationException>(() => provider.ExecuteQuery("SELECT 1", null));
+            }
+        }
+
+        [Fact]
+        public void SqlServerProviderTurnsWildcardsIntoLikePatternsAndBuildsItsConnectionString()
+        {
+            var provider = new SQLServerDataProvider();
+
+            Assert.Equal("M%0_", provider.CreatePattern("@Model", "M*0?").Value);
+            Assert.Contains("Data Source =server;Database=DriveDB;", SQLServerDataProvider.GetConnectionString("server", "DriveDB", "secret"));
+        }
     }
 }

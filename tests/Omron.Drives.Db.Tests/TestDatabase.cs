@@ -11,6 +11,8 @@ namespace Omron.Drives.Db.Tests
     /// </summary>
     internal sealed class TestDatabase : IDisposable
     {
+        private SQLiteConnection connection;
+
         public const string ConnectionFormat = "Data Source={0};Password=DATABASE_PASSWORD";
 
         public TestDatabase(string schema = null)
@@ -36,25 +38,27 @@ namespace Omron.Drives.Db.Tests
 
         public void Execute(string sql, params object[] values)
         {
-            using (var connection = new SQLiteConnection(string.Format(ConnectionFormat, this.Path)))
+            if (this.connection == null)
             {
-                connection.Open();
-                using (SQLiteCommand command = connection.CreateCommand())
-                {
-                    command.CommandText = sql;
-                    for (int i = 0; i < values.Length; i++)
-                    {
-                        command.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
-                    }
+                this.connection = new SQLiteConnection(string.Format(ConnectionFormat, this.Path));
+                this.connection.Open();
+            }
 
-                    command.ExecuteNonQuery();
+            using (SQLiteCommand command = this.connection.CreateCommand())
+            {
+                command.CommandText = sql;
+                for (int i = 0; i < values.Length; i++)
+                {
+                    command.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
                 }
+
+                command.ExecuteNonQuery();
             }
         }
 
         public void Dispose()
         {
-            SQLiteConnection.ClearAllPools();
+            this.connection.Dispose();
             Directory.Delete(this.Folder, true);
         }
     }
