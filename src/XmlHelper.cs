@@ -123,20 +123,20 @@ namespace Omron.Drives.Db
 
         private static string CreateFileNameFragment(string sqliteDbFileName)
         {
-            // The directory part keeps its trailing backslash. It is empty when the name has no
-            // backslash, which leaves just "Ext".
+            // The directory part keeps its trailing separator, a backslash or a slash. It is empty
+            // when the name has no separator, which leaves just "Ext".
             string path = string.Format(CultureInfo.InvariantCulture,
                                         "{0}{1}", 
-                                        Regex.Match(sqliteDbFileName, @"(.*\\)").Value, 
+                                        Regex.Match(sqliteDbFileName, @"(.*[\\/])").Value, 
                                         ExtFragment);
 
-            string name = Regex.Match(sqliteDbFileName, @"[^\\]*$").Value;
+            string name = Regex.Match(sqliteDbFileName, @"[^\\/]*$").Value;
 
             // Only a lowercase ".cxd" extension is replaced. Any other name keeps its extension
             // and gets no "Ext" suffix.
             string nameWithExt = Regex.Replace(name, @"\.cxd$", ExtFragment);
 
-            return string.Format(CultureInfo.InvariantCulture, "{0}\\{1}", path, nameWithExt);
+            return string.Format(CultureInfo.InvariantCulture, "{0}{1}{2}", path, System.IO.Path.DirectorySeparatorChar, nameWithExt);
         }
     }
 }

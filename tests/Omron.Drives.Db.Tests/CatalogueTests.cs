@@ -56,7 +56,7 @@ namespace Omron.Drives.Db.Tests
             db.Insert("DeviceVoltages", "MX2", 0, "2", "200V", "200 V class");
             db.Insert("DeviceVoltages", "G5", 0, "4", "400V", "400 V class");
             db.Insert("DeviceMotorCapacities", "MX2", 0, "004", 4, null, 0, "0.4 kW");
-            db.Insert("DeviceMotorCapacities", "G5", 0, "007", 7, "400V", 0, "0.75 kW");
+            db.Insert("DeviceMotorCapacities", "G5", 0, "007", 7, "400V", 1, "0.75 kW");
             return db;
         }
 

@@ -36,6 +36,18 @@ namespace Omron.Drives.Db.Tests
             this.Execute("INSERT INTO [" + table + "] VALUES (" + names + ")", values);
         }
 
+        /// <summary>
+        /// Writes the Ext file of one language, such as "en", in the Ext folder beside the database.
+        /// </summary>
+        public string WriteExt(string culture, string xml)
+        {
+            string extFolder = System.IO.Path.Combine(this.Folder, "Ext");
+            Directory.CreateDirectory(extFolder);
+            string fileName = System.IO.Path.Combine(extFolder, "DriveExt." + culture + ".xml");
+            File.WriteAllText(fileName, xml);
+            return fileName;
+        }
+
         public void Execute(string sql, params object[] values)
         {
             if (this.connection == null)
