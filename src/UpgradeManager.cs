@@ -116,10 +116,11 @@ namespace Omron.Drives.Db
         /// <returns>Upgrade result.</returns>
         public long Execute()
         {
-            // The rollback location is a folder named "ext" next to the database, so "C:\db\a.cxd"
-            // gives "C:\db\ext". A path without a backslash makes LastIndexOf return -1, and
-            // Substring then throws.
-            string rollbackpath = databasePath.Substring(0, databasePath.LastIndexOf("\\")) + "\\ext";
+            // The rollback location is the folder "Ext" next to the database, where XmlHelper puts
+            // the Ext files, so "C:\db\a.cxd" gives "C:\db\Ext" on Windows and "/db/a.cxd" gives
+            // "/db/Ext" on Linux. A path without the platform's directory separator makes
+            // LastIndexOf return -1, and Substring then throws.
+            string rollbackpath = databasePath.Substring(0, databasePath.LastIndexOf(Path.DirectorySeparatorChar)) + Path.DirectorySeparatorChar + "Ext";
 
             if (databaseProvider == null)
             {
