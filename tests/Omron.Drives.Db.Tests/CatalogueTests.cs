@@ -79,8 +79,7 @@ namespace Omron.Drives.Db.Tests
         {
             using (TestDatabase db = Catalogue())
             {
-                IDataProvider provider = ProviderFactory.Instance.Create(ProviderFactory.DefaultProviderType);
-                provider.Open(db.Path);
+                IDataProvider provider = db.Open();
 
                 Assert.Equal(new object[] { 1L, 2L }, Column(provider.GetDeviceTypes("English"), "DeviceTypeID"));
                 Assert.Equal(new object[] { "MX2" }, Column(provider.GetFamilies(1), "FamilyCode"));
@@ -105,8 +104,7 @@ namespace Omron.Drives.Db.Tests
         {
             using (TestDatabase db = Catalogue())
             {
-                IDataProvider provider = ProviderFactory.Instance.Create(ProviderFactory.DefaultProviderType);
-                provider.Open(db.Path);
+                IDataProvider provider = db.Open();
 
                 Assert.Equal(new object[] { 1L, 1L }, Column(provider.GetCompatibleDeviceEV("200V", 4, 1, "MX2", 1, 0, 0, (int)DeviceFirmwareType.Standard, "English"), "DeviceModelID"));
                 Assert.Equal(new object[] { 2L, 2L }, Column(provider.GetCompatibleDeviceEV("200V", 4, 1, "MX2", 1, 0, 0, 7, "English"), "DeviceModelID"));
@@ -120,8 +118,7 @@ namespace Omron.Drives.Db.Tests
         {
             using (TestDatabase db = Catalogue())
             {
-                IDataProvider provider = ProviderFactory.Instance.Create(ProviderFactory.DefaultProviderType);
-                provider.Open(db.Path);
+                IDataProvider provider = db.Open();
 
                 DataTable first = provider.GetCompleteDevices(1);
                 DataTable second = provider.GetCompleteDevices(2);

@@ -9,13 +9,6 @@ namespace Omron.Drives.Db.Tests
     /// </summary>
     public class QueryTests
     {
-        private static IDataProvider Open(TestDatabase db)
-        {
-            IDataProvider provider = ProviderFactory.Instance.Create(ProviderFactory.DefaultProviderType);
-            provider.Open(db.Path);
-            return provider;
-        }
-
         [Fact]
         public void ParametersOfAZoneFallBackToZoneOneInCodeOrder()
         {
@@ -27,7 +20,7 @@ namespace Omron.Drives.Db.Tests
                 db.Insert("Parameters", 3, "A001", 5, 2, 1);
                 db.Insert("Parameters", 4, "B001", 5, 3, 1);
                 db.Insert("Parameters", 5, "C001", 6, 1, 1);
-                IDataProvider provider = Open(db);
+                IDataProvider provider = db.Open();
 
                 Assert.Equal(new object[] { 2L, 1L }, Column(provider.GetParameters(1, 5, 0), "ParameterID"));
                 Assert.Equal(new object[] { 3L, 2L, 1L }, Column(provider.GetParameters(2, 5, 0), "ParameterID"));
@@ -59,7 +52,7 @@ namespace Omron.Drives.Db.Tests
                 db.Insert("GraphGroups", 9, 3, "g");
                 db.Insert("Errors", "E01");
                 db.Insert("Errors", "E02");
-                IDataProvider provider = Open(db);
+                IDataProvider provider = db.Open();
 
                 // The zone's own category comes before the category of all zones (0).
                 Assert.Equal(new object[] { 2L, 1L }, Column(provider.GetParameterCategories(2, 1, true, "English"), "CategoryID"));
@@ -83,7 +76,7 @@ namespace Omron.Drives.Db.Tests
                 db.Insert("ConversionsKVAs", 1, "1.0");
                 db.Insert("ConversionsKVAMotors", 1, "1.0", "M1", 7, "400V", null, 9);
                 db.Insert("ConversionsKVAMotors", 1, "1.5", "M2", 8, "400V", null, 9);
-                IDataProvider provider = Open(db);
+                IDataProvider provider = db.Open();
 
                 Assert.Equal(new object[] { "G5" }, Column(provider.GetConversionSeries("MX2", 2, "1.0", 1), "DisplayName"));
                 Assert.Empty(Column(provider.GetConversionSeries("MX2", 1, "1.0", 1), "DisplayName"));
@@ -106,7 +99,7 @@ namespace Omron.Drives.Db.Tests
                 db.Insert("MotorSerialEncoder", "R88M-K", "S");
                 db.Insert("OldMotors", "K", "1");
                 db.Insert("OldMotors", "K", "2");
-                IDataProvider provider = Open(db);
+                IDataProvider provider = db.Open();
 
                 Assert.Equal(new object[] { "R88M-G", "R88M-K" }, Column(provider.GetMotorData(null, null, MotorDataType.InfoSeriesName), "SeriesName"));
                 Assert.Equal(new object[] { "R88M-K" }, Column(provider.GetMotorData("R88M-K", "010", MotorDataType.InfoCapacity), "SeriesName"));
@@ -123,7 +116,7 @@ namespace Omron.Drives.Db.Tests
             {
                 db.Insert("Languages", 2, 1031, 701, "de", "German");
                 db.Insert("Languages", 1, 1033, 700, "en", "English");
-                IDataProvider provider = Open(db);
+                IDataProvider provider = db.Open();
 
                 Assert.Equal(new object[] { "English", "German" }, Column(provider.GetLanguages(LanguageDataRequired.AllLanguageData, "English"), "LanguageFieldID"));
                 using (DbDataReader reader = provider.GetLanguages(LanguageDataRequired.SelLanguageData, "English"))

@@ -28,6 +28,16 @@ namespace Omron.Drives.Db.Tests
         public string Path { get; private set; }
 
         /// <summary>
+        /// Opens the database with the default provider, as a caller does.
+        /// </summary>
+        public IDataProvider Open()
+        {
+            IDataProvider provider = ProviderFactory.Instance.Create(ProviderFactory.DefaultProviderType);
+            provider.Open(this.Path);
+            return provider;
+        }
+
+        /// <summary>
         /// Inserts one row, its values given in the table's column order.
         /// </summary>
         public void Insert(string table, params object[] values)

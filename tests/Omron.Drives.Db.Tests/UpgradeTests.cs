@@ -84,8 +84,7 @@ namespace Omron.Drives.Db.Tests
         /// </summary>
         private static string State(TestDatabase db)
         {
-            IDataProvider provider = ProviderFactory.Instance.Create(ProviderFactory.DefaultProviderType);
-            provider.Open(db.Path);
+            IDataProvider provider = db.Open();
             string state = string.Join(",", Column(provider.GetDeviceTypes("English"), "NameID")) + ";" +
                 string.Join(",", Column(provider.GetUpgradeControl(), "UpgradeId")) + ";" +
                 File.ReadAllText(Path.Combine(db.Folder, "Ext", "DriveExt.en.xml")) +
