@@ -1,7 +1,7 @@
 namespace Omron.Drives.Db
 {
 	/// <summary>
-	/// Database kinds supported: Access desktop files, SQL Server and SQLite; Undefined names none.
+	/// Database kinds supported: Access desktop files and SQL Server.
 	/// </summary>
 	public enum DataProviderType
 	{
