@@ -93,9 +93,9 @@ namespace Omron.Drives.Db
             // Doubling single quotes keeps the description inside the SQL string literal. A null
             // description formats as empty text.
             string description = upgrade.Description == null ? null : upgrade.Description.Replace("'", "''");
-            // ToShortDateString uses the current culture, not the invariant one, so the date text
-            // depends on machine settings.
-            string query = string.Format(CultureInfo.InvariantCulture, InsertUpgrades, upgrade.Id, upgrade.Date.ToShortDateString(), description);
+            // The date is written as yyyy-MM-dd, which Access reads the same whatever the machine's
+            // culture.
+            string query = string.Format(CultureInfo.InvariantCulture, InsertUpgrades, upgrade.Id, upgrade.Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), description);
 
             return query;
         }

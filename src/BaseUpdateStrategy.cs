@@ -288,8 +288,8 @@ namespace Omron.Drives.Db
         /// <returns>SQL query for deleting the row</returns>
         protected virtual string BuildDeleteQuery(string tableName, DataColumn[] primarykeys)
         {
-            // Example: a key of (A, B) on table T gives "DELETE FROM [T] WHERE A = @A AND B =
-            // @B;". Key column names are not bracketed here, unlike in the insert query.
+            // Example: a key of (A, B) on table T gives "DELETE FROM [T] WHERE [A] = @A AND [B] =
+            // @B;". Key column names are bracketed, as in the insert query.
             string deleteQuery =
                 "DELETE FROM [" + tableName + "] WHERE ";
 
@@ -304,7 +304,7 @@ namespace Omron.Drives.Db
                 {
                     deleteQuery += " AND ";
                 }
-                deleteQuery += col.ColumnName + " = @" + col.ColumnName;
+                deleteQuery += "[" + col.ColumnName + "] = @" + col.ColumnName;
             }
             deleteQuery += ";";
 
@@ -390,10 +390,9 @@ namespace Omron.Drives.Db
             for (int x = 0; x < ds.Tables[0].Columns.Count; x++)
             {
                 // Columns are compared by position, so the update table must list columns in the
-                // same order as the target. GetType() compares DataColumn objects, not the column
-                // data types.
+                // same order and with the same data types as the target.
                 if (ds.Tables[0].Columns[x].ColumnName != datasetUp.Tables[0].Columns[x].ColumnName ||
-                    ds.Tables[0].Columns[x].GetType() != datasetUp.Tables[0].Columns[x].GetType())
+                    ds.Tables[0].Columns[x].DataType != datasetUp.Tables[0].Columns[x].DataType)
                 {
                     throw new UpgradeException(
                         UpgradeResult.UpgradeOperationError,
@@ -430,11 +429,11 @@ namespace Omron.Drives.Db
 
             foreach (DataRow dr in datasetUp.Tables[0].Rows)
             {
-                // Assumes the primary key columns are the leading columns, in key order. The
-                // values come from positions 0 to n-1 of the update row.
+                // The key values are taken in key order from the key columns' positions, which
+                // the update row shares with the target.
                 for (int x = 0; x < datasetUp.Tables[0].PrimaryKey.Length; x++)
                 {
-                    comm = AddParametersToCommand(comm, ds.Tables[0].Columns[x].ColumnName, dr.ItemArray[x]);
+                    comm = AddParametersToCommand(comm, ds.Tables[0].PrimaryKey[x].ColumnName, dr.ItemArray[ds.Tables[0].PrimaryKey[x].Ordinal]);
                 }
 
                 comm.ExecuteNonQuery();

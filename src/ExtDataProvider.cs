@@ -41,8 +41,8 @@ namespace Omron.Drives.Db
 
             try
             {
-                // Returns right after queuing the load. Errors raised during loading are not
-                // caught by this try block.
+                // Returns right after queuing the load. An error raised during loading is kept,
+                // and the next lookup throws it instead of waiting.
                 this.LoadDatabaseExtensionAsync(language);
             }
             catch (Exception ex)
@@ -78,8 +78,7 @@ namespace Omron.Drives.Db
         /// <returns>The text associated to the specified key</returns>
         public string GetExtText(int key, ExtTableName tableName)
         {
-            // Blocks until the background load finishes. It waits forever if loading never
-            // completes.
+            // Blocks until the background load finishes, and throws if it failed.
             this.WaitExtensionDataLoading();
 
             string extText = string.Empty;
@@ -183,13 +182,29 @@ namespace Omron.Drives.Db
 
         private delegate void LoadDatabaseExtension(LanguageType language);
 
+        /// <summary>
+        /// The error of the last background load, shared as the loaded tables are.
+        /// </summary>
+        private static volatile Exception loadError;
+
         private void LoadDatabaseExtensionAsync(LanguageType language)
         {
             LoadDatabaseExtension asyncOperation = new LoadDatabaseExtension(LoadDatabaseExtensionSync);
 
-            // Runs on a thread-pool thread. EndInvoke is never called, so exceptions from the load
-            // are not observed.
-            asyncOperation.BeginInvoke(language, null, null);
+            // Runs on a thread-pool thread. EndInvoke in the callback observes an exception from
+            // the load, and it is kept for the waiting lookups.
+            loadError = null;
+            asyncOperation.BeginInvoke(language, delegate(IAsyncResult result)
+            {
+                try
+                {
+                    asyncOperation.EndInvoke(result);
+                }
+                catch (Exception ex)
+                {
+                    loadError = ex;
+                }
+            }, null);
         }
 
         private void LoadDatabaseExtensionSync(LanguageType language)
@@ -213,6 +228,11 @@ namespace Omron.Drives.Db
             // Polls every 5 ms instead of using a wait handle.
             while (!DbExtDataProvider.Instance.ExtensionDataLoaded)
             {
+                if (loadError != null)
+                {
+                    throw new CAException("Failed to retrieve extension data.", loadError);
+                }
+
                 Thread.Sleep(5);
             }
         }

@@ -25,11 +25,17 @@ namespace Omron.Drives.Db
         /// <returns>Connection string</returns>
         public static string GetConnectionString(string dataSource, string database, string password)
         {
-            // The values are placed into the string as given. Multiple active result sets let
-            // several readers stay open on one connection at the same time.
-            string connString = string.Format(CultureInfo.InvariantCulture,
-                    "Data Source ={0};Database={1};Integrated Security=false;MultipleActiveResultSets=True;User ID=CXDrive;Password={2}", dataSource, database, password);
-                return connString;
+            // The builder quotes each value, so a semicolon or an equals sign stays inside it.
+            // Multiple active result sets let several readers stay open on one connection at the
+            // same time.
+            var builder = new SqlConnectionStringBuilder();
+            builder.DataSource = dataSource;
+            builder.InitialCatalog = database;
+            builder.IntegratedSecurity = false;
+            builder.MultipleActiveResultSets = true;
+            builder.UserID = "CXDrive";
+            builder.Password = password;
+            return builder.ConnectionString;
         }
 
         /// <summary>

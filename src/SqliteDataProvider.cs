@@ -2385,6 +2385,11 @@ namespace Omron.Drives.Db
 			}
 			catch (System.Exception e)
 			{
+				if (conn != null)
+				{
+					conn.Dispose();
+				}
+
 				System.Console.WriteLine(e.ToString());
 				throw new UpgradeException("The database isn't in a correct SQLite format.");
 			}

@@ -61,9 +61,11 @@ namespace Omron.Drives.Db
             bool error = false;
 
             XmlSchemaSet schemas = new XmlSchemaSet();
-            Stream xsdReader = Assembly.GetExecutingAssembly().GetManifestResourceStream("Omron.Drives.Db.ExtTables.ExternalDBFileSchema.xsd");
-
-            schemas.Add(string.Empty, XmlReader.Create(xsdReader));
+            using (Stream xsdReader = Assembly.GetExecutingAssembly().GetManifestResourceStream("Omron.Drives.Db.ExtTables.ExternalDBFileSchema.xsd"))
+            using (XmlReader schemaReader = XmlReader.Create(xsdReader))
+            {
+                schemas.Add(string.Empty, schemaReader);
+            }
 
             // The third argument adds schema info to every node so DumpInvalidNodes can later list
             // each invalid path.
@@ -229,7 +231,8 @@ namespace Omron.Drives.Db
 
         protected override string GetInsertUpgradeControlsQuery(UpgradeVerBase upgrade)
         {
-            string sqlStatementInsert = string.Format(CultureInfo.InvariantCulture, InsertUpgrades, upgrade.Id, upgrade.Date.ToString("s", CultureInfo.InvariantCulture), upgrade.Description);
+            // Single quotes are doubled, as InsertUpgrades asks, so the comment stays in its literal.
+            string sqlStatementInsert = string.Format(CultureInfo.InvariantCulture, InsertUpgrades, upgrade.Id, upgrade.Date.ToString("s", CultureInfo.InvariantCulture), upgrade.Description.Replace("'", "''"));
             return sqlStatementInsert;
         }
 
@@ -491,8 +494,8 @@ namespace Omron.Drives.Db
                 foreach (string file in Directory.GetFiles(source, "*.*", SearchOption.AllDirectories))
                 {
                     // Destination paths are formed by text replacement of the source prefix, which
-                    // keeps subfolder layout. Subfolders are not created, so nested files make the
-                    // copy fail.
+                    // keeps subfolder layout, and each subfolder is created first.
+                    Directory.CreateDirectory(Path.GetDirectoryName(file.Replace(source, destination)));
                     File.Copy(file, file.Replace(source, destination));
                 }
             }

@@ -24,7 +24,12 @@ namespace Omron.Drives.Db
                     // Enforce mutual exclusion of threads using a common lock object
                     lock (staticThreadLock)
                     {
-                        innerInstance = new UpdateStrategyCreator();
+                        // Checked again inside the lock so that two threads which both saw null
+                        // create only one instance.
+                        if (innerInstance == null)
+                        {
+                            innerInstance = new UpdateStrategyCreator();
+                        }
                     }
                 }
 

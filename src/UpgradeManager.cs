@@ -151,8 +151,11 @@ namespace Omron.Drives.Db
                     if (UpgradeTables())
                     {
                         // Package entries are recorded only after every table has been upgraded,
-                        // inside the same transaction.
-                        UpgradeRegistration(upgFile);
+                        // inside the same transaction, and a failed insert undoes the upgrade.
+                        if (!UpgradeRegistration(upgFile))
+                        {
+                            throw new UpgradeException(UpgradeResult.UpgradeOperationError);
+                        }
                     }
                     else
                     {
@@ -422,7 +425,7 @@ namespace Omron.Drives.Db
         }
 
         /// <summary>
-        /// Returns the result of the last insert only, and an empty list gives false.
+        /// Stops at the first failed insert and returns false, and an empty list gives false.
         /// </summary>
         private bool UpgradeRegistration(IList<UpgradeVerBase> upgFile)
         {
@@ -431,6 +434,7 @@ namespace Omron.Drives.Db
             foreach (UpgradeVerBase upgrade in upgFile)
             {
                 result = dataProviderStrategy.InsertUpgradeControls(databaseProvider.Connection, upgrade);
+                if (!result) break;
             }
 
             return result;

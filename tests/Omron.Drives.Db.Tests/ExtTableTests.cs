@@ -1,6 +1,7 @@
 using System.Data.Common;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Omron.Common.DataModel;
 using Xunit;
 
@@ -85,6 +86,10 @@ namespace Omron.Drives.Db.Tests
 
                 Assert.Throws<CAException>(() => provider.LoadDbExtension(string.Empty, LanguageType.English));
                 Assert.Throws<FileNotFoundException>(() => provider.LoadDbExtension(db.Path, LanguageType.French));
+
+                db.WriteExt("fr", "<ExternalDB><Names>");
+                provider.LoadDbExtension(db.Path, LanguageType.French);
+                Assert.True(Task.Run(() => Assert.Throws<CAException>(() => provider.GetExtText(100, ExtTableName.Names))).Wait(10000));
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Data.Common;
+using System.Data.SqlClient;
 using System.IO;
 using Xunit;
 
@@ -80,7 +81,10 @@ namespace Omron.Drives.Db.Tests
             var provider = new SQLServerDataProvider();
 
             Assert.Equal("M%0_", provider.CreatePattern("@Model", "M*0?").Value);
-            Assert.Contains("Data Source =server;Database=DriveDB;", SQLServerDataProvider.GetConnectionString("server", "DriveDB", "secret"));
+            var connection = new SqlConnectionStringBuilder(SQLServerDataProvider.GetConnectionString("server", "DriveDB", "se;cret=x"));
+            Assert.Equal("server", connection.DataSource);
+            Assert.Equal("DriveDB", connection.InitialCatalog);
+            Assert.Equal("se;cret=x", connection.Password);
         }
     }
 }

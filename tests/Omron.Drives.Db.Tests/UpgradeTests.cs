@@ -48,7 +48,7 @@ namespace Omron.Drives.Db.Tests
         private static TestDatabase Package(string tables, int upgradeId = 2, int designVersion = 3, int previousId = 1)
         {
             var package = new TestDatabase(ControlTable + tables);
-            package.Insert("UpgradesControl", upgradeId, new DateTime(2026, 6, 1), "Second", designVersion, 7, previousId);
+            package.Insert("UpgradesControl", upgradeId, new DateTime(2026, 6, 1), "The drive's second", designVersion, 7, previousId);
             return package;
         }
 
@@ -116,8 +116,11 @@ namespace Omron.Drives.Db.Tests
         public void PackageChangesRowsAndExtFilesAndIsRegistered()
         {
             using (TestDatabase db = Target())
-            using (TestDatabase package = Package(NamesTable + DeviceTypesTable))
+            using (TestDatabase package = Package(NamesTable + DeviceTypesTable + "CREATE TABLE Ratings (Code TEXT, RatingID INTEGER PRIMARY KEY, UpgradeAction INTEGER);"))
             {
+                db.Execute("CREATE TABLE Ratings (Code TEXT, RatingID INTEGER PRIMARY KEY);");
+                db.Insert("Ratings", "A", 1);
+                package.Insert("Ratings", "B", 1, (int)UpgradeTableRowType.Modified);
                 package.Insert("Names", NameRow(300, "Drive", "Antrieb", (int)UpgradeTableRowType.Added));
                 package.Insert("DeviceTypes", 3, 300, (int)UpgradeTableRowType.Added);
                 package.Insert("DeviceTypes", 2, 200, (int)UpgradeTableRowType.Deleted);
@@ -136,6 +139,7 @@ namespace Omron.Drives.Db.Tests
                 provider.Open(db.Path);
                 Assert.Equal(new object[] { 1L, 3L }, Column(provider.GetDeviceTypes("English"), "DeviceTypeID"));
                 Assert.Equal(new object[] { 1L, 2L }, Column(provider.GetUpgradeControl(), "UpgradeId"));
+                Assert.Equal(new object[] { "B" }, Column(((DatabaseDataProvider)provider).ExecuteQuery("SELECT [Code] FROM [Ratings]", null), "Code"));
                 provider.Close();
             }
         }
@@ -143,12 +147,16 @@ namespace Omron.Drives.Db.Tests
         [Fact]
         public void RefusedPackagesLeaveTheDatabaseAsItWas()
         {
+            var listedTwice = new TestDatabase(ControlTable.Replace(" PRIMARY KEY", string.Empty) + DeviceTypesTable);
+            listedTwice.Insert("UpgradesControl", 2, new DateTime(2026, 6, 1), "Second", 3, 7, 1);
+            listedTwice.Insert("UpgradesControl", 2, new DateTime(2026, 6, 1), "Second", 3, 7, 1);
             var refusals = new[]
             {
                 Tuple.Create(UpgradeResult.UpgradeAlreadyInstalled, Package(DeviceTypesTable, upgradeId: 1, previousId: 0)),
                 Tuple.Create(UpgradeResult.UpgradeIncompatible, Package(DeviceTypesTable, designVersion: 4)),
                 Tuple.Create(UpgradeResult.UpgradeIncompatible, Package(DeviceTypesTable, previousId: 9)),
                 Tuple.Create(UpgradeResult.NotAnUpgradeFile, new TestDatabase(DeviceTypesTable)),
+                Tuple.Create(UpgradeResult.UpgradeOperationError, listedTwice),
             };
 
             foreach (Tuple<UpgradeResult, TestDatabase> refusal in refusals)
@@ -185,10 +193,13 @@ namespace Omron.Drives.Db.Tests
                 package.Insert("Names", NameRow(100, "Drive", "Antrieb", (int)UpgradeTableRowType.Modified));
                 package.Insert("DeviceTypes", 2, 200, (int)UpgradeTableRowType.Deleted);
                 package.Insert("Zones", 1, (int)UpgradeTableRowType.Added);
+                string image = Path.Combine(Directory.CreateDirectory(Path.Combine(db.Folder, "Ext", "Images")).FullName, "Drive.png");
+                File.WriteAllText(image, "image");
                 string before = State(db);
 
                 Assert.Equal((long)UpgradeResult.UpgradeOperationError, Apply(db, package));
                 Assert.Equal(before, State(db));
+                Assert.True(File.Exists(image));
                 Assert.Equal("Inverter", ExtText(db, "en", 100));
             }
         }
