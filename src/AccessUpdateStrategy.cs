@@ -53,8 +53,8 @@ namespace Omron.Drives.Db
                 {
                     // Columns 2 and 3 are read as the table name and table type from the schema
                     // listing passed in.
-                    tableName = dr[2].ToString();
-                    tabType = dr[3].ToString();
+                    tableName = dr[UpgradeManager.TABLENAMEORDINALPOSITION].ToString();
+                    tabType = dr[UpgradeManager.TYPEORDINALPOSITION].ToString();
 
 
                     // Skips views, the control table and Access system tables. IndexOf is

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Globalization;
+using Omron.Common.DataModel;
 
 
 #endregion Using Directives
@@ -267,7 +268,7 @@ namespace Omron.Drives.Db
                 this.transaction.Rollback();
             }
             // Always returns 1, whether or not a transaction existed.
-            return 1;
+            return (int)ReturnCode.Success;
         }
 
 
@@ -465,7 +466,7 @@ namespace Omron.Drives.Db
                 // Rows whose last column, UpgradeAction, equals 1 are left out, so they stay
                 // deleted. Any other value, including 0, reinserts the row. A DBNull in that
                 // column makes Convert throw.
-                if (Convert.ToInt32(dr.ItemArray[dr.ItemArray.Length - 1]) != 1)
+                if (Convert.ToInt32(dr.ItemArray[dr.ItemArray.Length - 1]) != UpgradeManager.DELETEVALUE)
                 {
                     // Skips the trailing UpgradeAction value. The remaining values line up by
                     // position with the target's columns.

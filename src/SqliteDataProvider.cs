@@ -198,7 +198,7 @@ namespace Omron.Drives.Db
             // A stdOrAdv value of 6 selects models with no Specifications value. Any other value
             // restricts the results to the 'M', 'MA' and 'RM' specifications. This branch is kept
             // the same in GetDeviceEV.
-            if (stdOrAdv == 6)
+            if (stdOrAdv == (int)DeviceFirmwareType.Standard)
                 sSQL.AppendLine(" [DeviceModels].[Specifications] IS NULL AND ");
             else
                 sSQL.AppendLine(" [DeviceModels].[Specifications] IN ('M', 'MA', 'RM') AND ");
@@ -565,7 +565,7 @@ namespace Omron.Drives.Db
             sSQL.AppendLine(" [DeviceConfigString].[OptionBoardID] = [Devices].[OptionBoardID] AND ");
             sSQL.AppendLine(" [DeviceConfigString].[VariationGroupID] = [Devices].[VariationGroupID] AND ");
 
-            if (stdOrAdv == 6)
+            if (stdOrAdv == (int)DeviceFirmwareType.Standard)
                 sSQL.AppendLine(" [DeviceModels].[Specifications] IS NULL AND ");
             else
                 sSQL.AppendLine(" [DeviceModels].[Specifications] IN ('M', 'MA', 'RM') AND ");

@@ -132,8 +132,8 @@ namespace Omron.Drives.Db
                 
                 foreach (DataRow drTab in lstab.Rows)
                 {
-                    table = drTab[2].ToString();
-                    tableType = drTab[3].ToString();
+                    table = drTab[UpgradeManager.TABLENAMEORDINALPOSITION].ToString();
+                    tableType = drTab[UpgradeManager.TYPEORDINALPOSITION].ToString();
 
                     // Only base tables are copied. The upgrade bookkeeping table and any name
                     // containing MSys are skipped.
