@@ -70,13 +70,13 @@ namespace Omron.Drives.Db
             get
             {
                 bool lockTaken = false;
-                bool temporalBool;
+                bool loaded;
                 try
                 {
                     // Passing lockTaken by ref ensures Exit runs only if Enter actually acquired
                     // the lock, even if an exception interrupts Enter.
                     System.Threading.Monitor.Enter(this.threadLock, ref lockTaken);
-                    temporalBool = this.extensionDataLoaded;
+                    loaded = this.extensionDataLoaded;
                 }
                 finally
                 {
@@ -86,7 +86,7 @@ namespace Omron.Drives.Db
                     }
                 }
 
-                return temporalBool;
+                return loaded;
             }
 
             private set

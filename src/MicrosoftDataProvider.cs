@@ -1020,7 +1020,7 @@ CreateParameter("@OptionBoardFirmware",
         /// </summary>
         public DataTable GetDevices()
         {
-            object obj = null;
+            DataTable dtable = null;
             StringBuilder commd = new StringBuilder();
             commd.AppendLine(
                 "SELECT DISTINCT [FamilyCode], [DeviceCommsName], [ModelName], [ApplicationMask], [ZoneMask]");
@@ -1034,13 +1034,13 @@ CreateParameter("@OptionBoardFirmware",
             // would appear once for each zone.
             commd.AppendLine(
                 "WHERE [DeviceGroups].[ZoneID] = [DeviceCommsName].[ZoneID] ORDER BY [FamilyCode], [DeviceCommsName], [ModelName]");
-            DbDataReader idataReader = this.ExecuteQuery(this.conn, commd.ToString());
-            if (idataReader != null)
+            DbDataReader reader = this.ExecuteQuery(this.conn, commd.ToString());
+            if (reader != null)
             {
-                obj = new DataTable();
-                ((DataTable)obj).Load(idataReader);
+                dtable = new DataTable();
+                dtable.Load(reader);
             }
-            return (DataTable)obj;
+            return dtable;
         }
 
         /// <summary>
@@ -1048,17 +1048,17 @@ CreateParameter("@OptionBoardFirmware",
         /// </summary>
         public virtual DataTable GetVoltages()
         {
-            object obj = null;
+            DataTable dtable = null;
             StringBuilder commd = new StringBuilder();
             commd.AppendLine(
                 "SELECT * FROM [DeviceVoltages]");
-            DbDataReader idataReader = this.ExecuteQuery(this.conn, commd.ToString());
-            if (idataReader != null)
+            DbDataReader reader = this.ExecuteQuery(this.conn, commd.ToString());
+            if (reader != null)
             {
-                obj = new DataTable();
-                ((DataTable)obj).Load(idataReader);
+                dtable = new DataTable();
+                dtable.Load(reader);
             }
-            return (DataTable)obj;
+            return dtable;
         }
 
         /// <summary>
@@ -1066,17 +1066,17 @@ CreateParameter("@OptionBoardFirmware",
         /// </summary>
         public virtual DataTable GetMotorCapacities()
         {
-            object obj = null;
+            DataTable dtable = null;
             StringBuilder commd = new StringBuilder();
             commd.AppendLine(
                 "SELECT * FROM [DeviceMotorCapacities]");
-            DbDataReader idataReader = this.ExecuteQuery(this.conn, commd.ToString());
-            if (idataReader != null)
+            DbDataReader reader = this.ExecuteQuery(this.conn, commd.ToString());
+            if (reader != null)
             {
-                obj = new DataTable();
-                ((DataTable)obj).Load(idataReader);
+                dtable = new DataTable();
+                dtable.Load(reader);
             }
-            return (DataTable)obj;
+            return dtable;
         }
 
         /// <summary>
@@ -1085,7 +1085,7 @@ CreateParameter("@OptionBoardFirmware",
         /// </summary>
         public virtual DataTable GetCompleteDevices()
         {
-            object obj = null;
+            DataTable dtable = null;
             StringBuilder commd = new StringBuilder();
             commd.AppendLine(
                 "SELECT [DeviceModels].[DeviceModelID], [DeviceModels].[FamilyCode], [DeviceModels].[TypeOption],");
@@ -1123,13 +1123,13 @@ CreateParameter("@OptionBoardFirmware",
                 "WHERE ([DeviceCommsName].[ZoneID] = [DeviceGroups].[ZoneID] AND");
             commd.AppendLine(
                 "[DeviceCommsName].[OptionBoardID] = [OptionBoards].[OptionBoardID] )");
-            DbDataReader idataReader = this.ExecuteQuery(this.conn, commd.ToString());
-            if (idataReader != null)
+            DbDataReader reader = this.ExecuteQuery(this.conn, commd.ToString());
+            if (reader != null)
             {
-                obj = new DataTable();
-                ((DataTable)obj).Load(idataReader);
+                dtable = new DataTable();
+                dtable.Load(reader);
             }
-            return (DataTable)obj;
+            return dtable;
         }
 
         /// <summary>

@@ -99,10 +99,10 @@ namespace Omron.Drives.Db
                 }
             }
 
-            foreach (XElement el2 in el.Elements())
+            foreach (XElement child in el.Elements())
             {
 
-                DumpInvalidNodes(el2, dumpBuilder);
+                DumpInvalidNodes(child, dumpBuilder);
 
             }
 
@@ -608,8 +608,8 @@ namespace Omron.Drives.Db
         private bool SearchNode(DbExtDataRow dataRow, string table, bool isAddOrUpdate, IEnumerable<XElement> orderedElements)
         {
             bool isFound = false;
-            string ident;
-            string ident2;
+            string elementId;
+            string elementOptionOrder;
 
             foreach (XElement element in orderedElements)
             {
@@ -617,25 +617,25 @@ namespace Omron.Drives.Db
 
                 // A missing ID attribute makes FirstOrDefault return null and throws on Value
                 // before the empty check is reached.
-                ident = element.Attributes().Where(p => p.Name.LocalName.Equals(GetTableID(table), StringComparison.InvariantCulture)).FirstOrDefault().Value;
-                if (string.IsNullOrEmpty(ident))
+                elementId = element.Attributes().Where(p => p.Name.LocalName.Equals(GetTableID(table), StringComparison.InvariantCulture)).FirstOrDefault().Value;
+                if (string.IsNullOrEmpty(elementId))
                 {
                     throw new CAException(string.Format(CultureInfo.InvariantCulture, "The xml element isn't a correct format, must have an {0} attribute", GetTableID(table)));
                 }
 
-                if (ident.Equals(dataRow.ExtId.ToString(), StringComparison.InvariantCulture))
+                if (elementId.Equals(dataRow.ExtId.ToString(), StringComparison.InvariantCulture))
                 {
                     if (table.Equals(ExtTableName.Options.ToString(), StringComparison.InvariantCulture))
                     {
 
-                       ident2 = element.Attributes().Where(p => p.Name.LocalName.Equals(DbExtDataRow.OptOrderString, StringComparison.InvariantCulture)).FirstOrDefault().Value;
-                        if (string.IsNullOrEmpty(ident2))
+                       elementOptionOrder = element.Attributes().Where(p => p.Name.LocalName.Equals(DbExtDataRow.OptOrderString, StringComparison.InvariantCulture)).FirstOrDefault().Value;
+                        if (string.IsNullOrEmpty(elementOptionOrder))
                         {
                             throw new CAException(string.Format(CultureInfo.InvariantCulture, 
                                 "The xml element isn't a correct format, must have an {0} attribute", DbExtDataRow.OptOrderString));
                         }
 
-                        if (ident2.Equals(dataRow.OptionOrder.ToString(), StringComparison.InvariantCulture))
+                        if (elementOptionOrder.Equals(dataRow.OptionOrder.ToString(), StringComparison.InvariantCulture))
                         {
                             if (isAddOrUpdate)
                             {
@@ -650,7 +650,7 @@ namespace Omron.Drives.Db
                             continue;
 
                         }
-                        else if (dataRow.OptionOrder < int.Parse(ident2))
+                        else if (dataRow.OptionOrder < int.Parse(elementOptionOrder))
                         {
                             break;
                         }
@@ -671,7 +671,7 @@ namespace Omron.Drives.Db
                     isFound = true;
 
                 }
-                else if (dataRow.ExtId < int.Parse(ident))
+                else if (dataRow.ExtId < int.Parse(elementId))
                 {
                     break;
                 }
