@@ -7,7 +7,7 @@ using Xunit;
 namespace Omron.Drives.Db.Tests
 {
     /// <summary>
-    /// Job 2: the device catalogue as a configuration wizard walks it.
+    /// The device catalogue as a configuration wizard walks it.
     /// </summary>
     public class CatalogueTests
     {

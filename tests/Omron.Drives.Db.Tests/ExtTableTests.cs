@@ -17,7 +17,7 @@ namespace Omron.Drives.Db.Tests
     }
 
     /// <summary>
-    /// Jobs 7 and 8: the Ext text tables and the reader managers.
+    /// The Ext text tables and the reader managers.
     /// </summary>
     [Collection("Ext tables")]
     public class ExtTableTests

@@ -5,7 +5,7 @@ using static Omron.Drives.Db.Tests.CatalogueTests;
 namespace Omron.Drives.Db.Tests
 {
     /// <summary>
-    /// Jobs 3 to 6: parameters, conversions, motor data and languages.
+    /// Parameters, conversions, motor data and languages.
     /// </summary>
     public class QueryTests
     {

@@ -10,7 +10,7 @@ using static Omron.Drives.Db.Tests.CatalogueTests;
 namespace Omron.Drives.Db.Tests
 {
     /// <summary>
-    /// Jobs 9 and 10: version data and upgrade packages. An upgrade reloads the Ext tables, so these
+    /// Version data and upgrade packages. An upgrade reloads the Ext tables, so these
     /// tests share the Ext tables collection.
     /// </summary>
     [Collection("Ext tables")]
