@@ -114,11 +114,11 @@ namespace Omron.Drives.Db
 						switch (datareader.GetDataTypeName (ordinal))
 						{
 							case "DBTYPE_I2":
-								result = (long) datareader.GetInt16 (ordinal);
+								result = datareader.GetInt16 (ordinal);
 								break;
 							
 							case "DBTYPE_I4":
-								result = (long) datareader.GetInt32 (ordinal);
+								result = datareader.GetInt32 (ordinal);
 								break;
 								
 							// Other column types go through Convert. A decimal 3.7 rounds to 4,
