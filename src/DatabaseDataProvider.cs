@@ -3439,31 +3439,31 @@ namespace Omron.Drives.Db {
             if (this.conn == null)
                 throw new System.InvalidOperationException("Connection member 'conn' cannot be null");
 
-            StringBuilder sq1 = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
             List<DbParameter> parameterList = new List<DbParameter>();
 
-            sq1.AppendLine("SELECT [DeviceFamily].[DeviceTypeID], [DeviceModels].*, [DeviceGroups].*, ");
-            sq1.AppendLine("[DeviceFirmwares].[FirmwareNumber] AS [DevFirmware], [DeviceFirmwares].[CASENumber], ");
-            sq1.AppendLine("[DeviceFirmwares].[CASEVersion], [DeviceFirmwares].[IsStandard], [Devices].[VariationGroupID], ");
-            sq1.AppendLine("[OptionBoards].[OptionBoardID], [OptionBoards].[OptionBoardMode], [OptionBoards].[OptionBoardName], [OptionBoards].[OptionBoardGroupID], ");
-            sq1.AppendLine("[OptionBoardVariations].[FirmwareNumber] AS [OptBoardFirmware], [DeviceConfigString].[ConfigString] AS [DeviceConfigString], ");
-            sq1.AppendFormat("[Connections].*, [Names].[{0}], [DeviceDisplay].[DisplayName], [DeviceDisplay].[DisplayType], [FunctionGroups].* ", language);
-            sq1.AppendLine("FROM (((((((((((([DeviceFamily] INNER JOIN [DeviceModels] ON [DeviceFamily].[FamilyCode] = [DeviceModels].[FamilyCode] ) ");
-            sq1.AppendLine("INNER JOIN [DeviceModelName] ON [DeviceModelName].[DeviceModelID] = [DeviceModels].[DeviceModelID] ) ");
-            sq1.AppendLine("INNER JOIN [DeviceGroups] ON [DeviceGroups].[DeviceGroupID] = [DeviceModelName].[DeviceGroupID] ) ");
-            sq1.AppendLine("INNER JOIN [DeviceDisplay] ON [DeviceDisplay].[DeviceDisplayID] = [DeviceGroups].[DeviceDisplayID] ) ");
-            sq1.AppendLine("INNER JOIN [Devices] ON [Devices].[DeviceGroupID] = [DeviceGroups].[DeviceGroupID] ) ");
-            sq1.AppendLine("INNER JOIN [FunctionGroups] ON [FunctionGroups].[FuncGroupID] = [Devices].[FuncGroupID] ) ");
-            sq1.AppendLine("INNER JOIN [DeviceFirmwareGroups] ON [DeviceFirmwareGroups].[VariationGroupID] = [Devices].[VariationGroupID] ) ");
-            sq1.AppendLine("INNER JOIN [DeviceFirmwares] ON [DeviceFirmwares].[VariationID] = [DeviceFirmwareGroups].[VariationID] ) ");
-            sq1.AppendLine("INNER JOIN [OptionBoards] ON [OptionBoards].[OptionBoardID] = [Devices].[OptionBoardID] ) ");
-            sq1.AppendLine("INNER JOIN [Connections] ON [Connections].[ConnectionID] = [OptionBoards].[ConnectionID] ) ");
-            sq1.AppendLine("INNER JOIN [OptionBoardVariations] ON [OptionBoardVariations].[OptionBoardGroupID] = [OptionBoards].[OptionBoardGroupID] ) ");
-            sq1.AppendLine("INNER JOIN [Names] ON [Connections].[NameID] = [Names].[NameID] ) ");
-            sq1.AppendLine("INNER JOIN [DeviceConfigString] ON [DeviceConfigString].[DeviceModelID] = [DeviceModels].[DeviceModelID] ");
-            sq1.AppendLine("WHERE [DeviceFamily].[DeviceTypeID] = @DeviceTypeID AND ");
-            sq1.AppendLine(" [FunctionGroups].[DeviceMode] = [OptionBoards].[OptionBoardMode]  AND ");
-            sq1.AppendLine(" [DeviceFamily].[FamilyCode] = @FamilyCode AND ");
+            sb.AppendLine("SELECT [DeviceFamily].[DeviceTypeID], [DeviceModels].*, [DeviceGroups].*, ");
+            sb.AppendLine("[DeviceFirmwares].[FirmwareNumber] AS [DevFirmware], [DeviceFirmwares].[CASENumber], ");
+            sb.AppendLine("[DeviceFirmwares].[CASEVersion], [DeviceFirmwares].[IsStandard], [Devices].[VariationGroupID], ");
+            sb.AppendLine("[OptionBoards].[OptionBoardID], [OptionBoards].[OptionBoardMode], [OptionBoards].[OptionBoardName], [OptionBoards].[OptionBoardGroupID], ");
+            sb.AppendLine("[OptionBoardVariations].[FirmwareNumber] AS [OptBoardFirmware], [DeviceConfigString].[ConfigString] AS [DeviceConfigString], ");
+            sb.AppendFormat("[Connections].*, [Names].[{0}], [DeviceDisplay].[DisplayName], [DeviceDisplay].[DisplayType], [FunctionGroups].* ", language);
+            sb.AppendLine("FROM (((((((((((([DeviceFamily] INNER JOIN [DeviceModels] ON [DeviceFamily].[FamilyCode] = [DeviceModels].[FamilyCode] ) ");
+            sb.AppendLine("INNER JOIN [DeviceModelName] ON [DeviceModelName].[DeviceModelID] = [DeviceModels].[DeviceModelID] ) ");
+            sb.AppendLine("INNER JOIN [DeviceGroups] ON [DeviceGroups].[DeviceGroupID] = [DeviceModelName].[DeviceGroupID] ) ");
+            sb.AppendLine("INNER JOIN [DeviceDisplay] ON [DeviceDisplay].[DeviceDisplayID] = [DeviceGroups].[DeviceDisplayID] ) ");
+            sb.AppendLine("INNER JOIN [Devices] ON [Devices].[DeviceGroupID] = [DeviceGroups].[DeviceGroupID] ) ");
+            sb.AppendLine("INNER JOIN [FunctionGroups] ON [FunctionGroups].[FuncGroupID] = [Devices].[FuncGroupID] ) ");
+            sb.AppendLine("INNER JOIN [DeviceFirmwareGroups] ON [DeviceFirmwareGroups].[VariationGroupID] = [Devices].[VariationGroupID] ) ");
+            sb.AppendLine("INNER JOIN [DeviceFirmwares] ON [DeviceFirmwares].[VariationID] = [DeviceFirmwareGroups].[VariationID] ) ");
+            sb.AppendLine("INNER JOIN [OptionBoards] ON [OptionBoards].[OptionBoardID] = [Devices].[OptionBoardID] ) ");
+            sb.AppendLine("INNER JOIN [Connections] ON [Connections].[ConnectionID] = [OptionBoards].[ConnectionID] ) ");
+            sb.AppendLine("INNER JOIN [OptionBoardVariations] ON [OptionBoardVariations].[OptionBoardGroupID] = [OptionBoards].[OptionBoardGroupID] ) ");
+            sb.AppendLine("INNER JOIN [Names] ON [Connections].[NameID] = [Names].[NameID] ) ");
+            sb.AppendLine("INNER JOIN [DeviceConfigString] ON [DeviceConfigString].[DeviceModelID] = [DeviceModels].[DeviceModelID] ");
+            sb.AppendLine("WHERE [DeviceFamily].[DeviceTypeID] = @DeviceTypeID AND ");
+            sb.AppendLine(" [FunctionGroups].[DeviceMode] = [OptionBoards].[OptionBoardMode]  AND ");
+            sb.AppendLine(" [DeviceFamily].[FamilyCode] = @FamilyCode AND ");
 
             parameterList.Add(CreateParameter("@DeviceTypeID", devType));
             parameterList.Add(CreateParameter("@FamilyCode", seriesName));
@@ -3471,7 +3471,7 @@ namespace Omron.Drives.Db {
             // An empty or null voltage leaves out the voltage filter.
             if (!String.IsNullOrEmpty(voltage))
             {
-                sq1.AppendLine("( [DeviceModels].[Voltage] = @Voltage ) AND ");
+                sb.AppendLine("( [DeviceModels].[Voltage] = @Voltage ) AND ");
                 parameterList.Add(CreateParameter("@Voltage", voltage));
             }
 
@@ -3479,22 +3479,22 @@ namespace Omron.Drives.Db {
             // OverflowException for values outside the Int32 range.
             if (Convert.ToInt32(motor) >= 0)
             {
-                sq1.AppendLine("( [DeviceModels].[MotorCapacity] = @MotorCapacity ) AND ");
+                sb.AppendLine("( [DeviceModels].[MotorCapacity] = @MotorCapacity ) AND ");
                 parameterList.Add(CreateParameter("@MotorCapacity", motor));
             }
 
-            sq1.AppendLine(" [DeviceConfigString].[DeviceGroupID] = [Devices].[DeviceGroupID] AND ");
-            sq1.AppendLine(" [DeviceConfigString].[OptionBoardID] = [Devices].[OptionBoardID] AND ");
-            sq1.AppendLine(" [DeviceConfigString].[VariationGroupID] = [Devices].[VariationGroupID] AND ");
+            sb.AppendLine(" [DeviceConfigString].[DeviceGroupID] = [Devices].[DeviceGroupID] AND ");
+            sb.AppendLine(" [DeviceConfigString].[OptionBoardID] = [Devices].[OptionBoardID] AND ");
+            sb.AppendLine(" [DeviceConfigString].[VariationGroupID] = [Devices].[VariationGroupID] AND ");
             // Same rule as GetDeviceEV: standard selects models with no Specifications, anything
             // else the listed codes.
-            sq1.AppendLine(stdOrAdv == (int)DeviceFirmwareType.Standard ? " [DeviceModels].[Specifications] IS NULL AND " : " [DeviceModels].[Specifications] IN ('M', 'MA', 'RM') AND ");
-            sq1.AppendLine(" [Connections].[CodeID] = @ConnectionCodeID AND ");
-            sq1.AppendLine(" [FunctionGroups].[DeviceMode] = @DeviceMode AND ");
+            sb.AppendLine(stdOrAdv == (int)DeviceFirmwareType.Standard ? " [DeviceModels].[Specifications] IS NULL AND " : " [DeviceModels].[Specifications] IN ('M', 'MA', 'RM') AND ");
+            sb.AppendLine(" [Connections].[CodeID] = @ConnectionCodeID AND ");
+            sb.AppendLine(" [FunctionGroups].[DeviceMode] = @DeviceMode AND ");
             // There is no bound on device firmware here; all firmware variations come back, newest
             // first.
-            sq1.AppendLine(" [OptionBoardVariations].[FirmwareNumber] <= @OptionBoardFirmware ");
-            sq1.AppendLine("ORDER BY [DeviceFirmwares].[FirmwareNumber] DESC, [OptionBoardVariations].[FirmwareNumber] DESC, [DeviceModels].[TypeOption] ASC");
+            sb.AppendLine(" [OptionBoardVariations].[FirmwareNumber] <= @OptionBoardFirmware ");
+            sb.AppendLine("ORDER BY [DeviceFirmwares].[FirmwareNumber] DESC, [OptionBoardVariations].[FirmwareNumber] DESC, [DeviceModels].[TypeOption] ASC");
 
             parameterList.Add(CreateParameter("@ConnectionCodeID", connCodeId));
             parameterList.Add(CreateParameter("@DeviceMode", devMode));
@@ -3502,7 +3502,7 @@ namespace Omron.Drives.Db {
 
             DbParameter[] pars = parameterList.ToArray();
 
-            DbDataReader reader = this.ExecuteQuery(this.conn, sq1.ToString(), pars);
+            DbDataReader reader = this.ExecuteQuery(this.conn, sb.ToString(), pars);
             return (reader);
         }
 
